@@ -1,0 +1,203 @@
+using System.Diagnostics;
+
+namespace Obsalin
+{
+    public class AppSettings
+    {
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string phoneFormat;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string filterPhoneInitial;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string username;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string password;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private bool isSaveOnlyHasPhone;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int intervalListMin;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int intervalListMax;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int intervalNextPageMin;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int intervalNextPageMax;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int intervalDetailMin;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private int intervalDetailMax;
+
+		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
+		private string filterUrls;
+
+		public string PhoneFormat
+		{
+			get
+			{
+				return phoneFormat;
+			}
+			set
+			{
+				phoneFormat = value;
+			}
+		}
+
+		public string FilterPhoneInitial
+		{
+			get
+			{
+				return filterPhoneInitial;
+			}
+			set
+			{
+				filterPhoneInitial = value;
+			}
+		}
+
+		public string Username
+		{
+			get
+			{
+				return username;
+			}
+			set
+			{
+				username = value;
+			}
+		}
+
+		public string Password
+		{
+			get
+			{
+				return password;
+			}
+			set
+			{
+				password = value;
+			}
+		}
+
+		public bool IsSaveOnlyHasPhone
+		{
+			get
+			{
+				return isSaveOnlyHasPhone;
+			}
+			set
+			{
+				isSaveOnlyHasPhone = value;
+			}
+		}
+
+		public int IntervalListMin
+		{
+			get
+			{
+				return intervalListMin;
+			}
+			set
+			{
+				intervalListMin = value;
+			}
+		}
+
+		public int IntervalListMax
+		{
+			get
+			{
+				return intervalListMax;
+			}
+			set
+			{
+				intervalListMax = value;
+			}
+		}
+
+		public int IntervalNextPageMin
+		{
+			get
+			{
+				return intervalNextPageMin;
+			}
+			set
+			{
+				intervalNextPageMin = value;
+			}
+		}
+
+		public int IntervalNextPageMax
+		{
+			get
+			{
+				return intervalNextPageMax;
+			}
+			set
+			{
+				intervalNextPageMax = value;
+			}
+		}
+
+		public int IntervalDetailMin
+		{
+			get
+			{
+				return intervalDetailMin;
+			}
+			set
+			{
+				intervalDetailMin = value;
+			}
+		}
+
+		public int IntervalDetailMax
+		{
+			get
+			{
+				return intervalDetailMax;
+			}
+			set
+			{
+				intervalDetailMax = value;
+			}
+		}
+
+        public string FilterUrls
+        {
+            get
+            {
+                return filterUrls;
+            }
+            set
+            {
+                filterUrls = value;
+            }
+        }
+
+        public AppSettings()
+		{
+			Username = "";
+			Password = "";
+			PhoneFormat = global::Module1.SERT("", 1876529149);
+			FilterPhoneInitial = global::Module1.SERT("ߕ", 1288177635);
+			IsSaveOnlyHasPhone = false;
+			IntervalListMin = 1;
+			IntervalListMax = 5;
+			IntervalNextPageMin = 1;
+			IntervalNextPageMax = 5;
+			IntervalDetailMin = 1;
+			IntervalDetailMax = 5;
+			FilterUrls = global::Module1.SERT("", 1519740842);
+		}
+	}
+}

@@ -1,0 +1,172 @@
+using System;
+using System.Collections.Generic;
+using Obsalin.LocantoAt;
+
+namespace Obsalin
+{
+    public partial class FrmLocantoAtSetting: Sunny.UI.UIEditForm
+    {
+        private AppSession Session;
+        private bool SdhInit = false;
+
+        private System.ComponentModel.IContainer components = null;
+        private Sunny.UI.UITabControl Tab1;
+        private System.Windows.Forms.TabPage TabOptions;
+        private System.Windows.Forms.TabPage TabFilters;
+        private Sunny.UI.UITextBox FilterUrls;
+        private Sunny.UI.UILabel LblFilterUrls;
+        private Sunny.UI.UILabel LblSecond1;
+        private Sunny.UI.UITextBox IntervalListMin;
+        private Sunny.UI.UILabel LblIntervalList;
+        private Sunny.UI.UILabel uiLabel11;
+        private Sunny.UI.UITextBox IntervalListMax;
+        private Sunny.UI.UILabel uiLabel7;
+        private Sunny.UI.UITextBox IntervalNextPageMax;
+        private Sunny.UI.UILabel LblSecond2;
+        private Sunny.UI.UITextBox IntervalNextPageMin;
+        private Sunny.UI.UILabel LblIntervalNextPage;
+        private Sunny.UI.UILabel uiLabel1;
+        private Sunny.UI.UITextBox IntervalDetailMax;
+        private Sunny.UI.UILabel LblSecond3;
+        private Sunny.UI.UITextBox IntervalDetailMin;
+        private Sunny.UI.UILabel LblIntervalDetail;
+        private Sunny.UI.UISymbolButton BtnReset;
+        private Sunny.UI.UITextBox Password;
+        private Sunny.UI.UILabel LblPassword;
+        private Sunny.UI.UITextBox Username;
+        private Sunny.UI.UILabel LblUsername;
+        private Sunny.UI.UILabel LblLogin;
+        private Sunny.UI.UILabel LblInterval;
+        private Sunny.UI.UILabel LblOptions;
+        private Sunny.UI.UICheckBox IsSaveOnlyHasPhone;
+        private Sunny.UI.UILabel FilterPhoneInitialInfo;
+        private Sunny.UI.UITextBox FilterPhoneInitial;
+        private Sunny.UI.UILabel LblPhoneFormat;
+        private Sunny.UI.UILabel LblFilterPhoneInitial;
+        private Sunny.UI.UIComboBox PhoneFormat;
+
+        public FrmLocantoAtSetting(AppSession session)
+        {
+            InitializeComponent();
+
+            Session = session;
+            TabOptions.BackColor = BackColor;
+            TabFilters.BackColor = BackColor;
+            App.TranslateForms.Add(this);
+            TranslateForm();
+        }
+
+        private void PhoneFormat_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            Session.Cfg.PhoneFormat = PhoneFormat.Text;
+            if(SdhInit) SetFilterPhoneInitial();
+        }
+
+        private void FrmInstagramSetting_Load(object sender, EventArgs e)
+        {
+            SetCfg(Session.Cfg);
+            SdhInit = true;
+            SetFilterPhoneInitial();
+        }
+
+        private void BtnReset_Click(object sender, EventArgs e)
+        {
+            var cfg = new AppSettings();
+            SetCfg(cfg);
+        }
+
+        private void IsSaveOnlyHasPhone_CheckedChanged(object sender, EventArgs e)
+        {
+            Session.Cfg.IsSaveOnlyHasPhone = IsSaveOnlyHasPhone.Checked;
+        }
+
+        private void FilterPhoneInitial_TextChanged(object sender, EventArgs e)
+        {
+            if (SdhInit) SetFilterPhoneInitial();
+        }
+
+        public void SetCfg(AppSettings cfg)
+        {
+            Username.Text = cfg.Username;
+            Password.Text = "";
+            FilterPhoneInitial.Text = cfg.FilterPhoneInitial;
+            PhoneFormat.SelectedIndex = PhoneFormat.FindStringExact(cfg.PhoneFormat);
+
+            if (!string.IsNullOrEmpty(cfg.Password))
+                Password.Text = cfg.Password.DecryptRSA("RSA_KEY_BLOB_PLACEHOLDER");
+            IsSaveOnlyHasPhone.Checked = cfg.IsSaveOnlyHasPhone;
+
+            IntervalListMin.Text = cfg.IntervalListMin.ToString();
+            IntervalListMax.Text = cfg.IntervalListMax.ToString();
+            IntervalNextPageMin.Text = cfg.IntervalNextPageMin.ToString();
+            IntervalNextPageMax.Text = cfg.IntervalNextPageMax.ToString();
+            IntervalDetailMin.Text = cfg.IntervalDetailMin.ToString();
+            IntervalDetailMax.Text = cfg.IntervalDetailMax.ToString();
+
+            FilterUrls.Text = cfg.FilterUrls;                 
+        }
+
+        public void TranslateForm()
+        {
+            var t = CT.Current;
+            this.Text = t.Options;
+            TabOptions.Text = t.Options;
+            TabFilters.Text = t.Filters;
+            LblLogin.Text = t.Login;
+            LblUsername.Text = t.Username;
+            LblPassword.Text = t.Password;
+            LblOptions.Text = t.Options;
+            IsSaveOnlyHasPhone.Text = t.IsSaveOnlyHasPhone;
+            LblInterval.Text = t.Interval;
+            LblIntervalList.Text = t.GetDetail;
+            LblIntervalNextPage.Text = t.NextPage;
+            LblIntervalDetail.Text = t.GetDetail;
+            LblSecond1.Text = t.Seconds;
+            LblSecond2.Text = t.Seconds;
+            LblSecond3.Text = t.Seconds;
+            LblFilterUrls.Text = t.FilterBlockedUrls;
+            BtnReset.Text = t.ResetDefault;
+        }
+
+        public void SetFilterPhoneInitial()
+        {
+            var result = "Ἣ";
+            try
+            {
+                FilterPhoneInitial.Text = FilterPhoneInitial.Text.Replace(" ", "");
+                Session.Cfg.FilterPhoneInitial = FilterPhoneInitial.Text;
+
+                if (!string.IsNullOrEmpty(PhoneFormat.Text)
+                    &&  !string.IsNullOrEmpty(FilterPhoneInitial.Text)
+                    ) {
+                    var phoneFormat = StringHelper.GetBetween(PhoneFormat.Text, "Ơ", "ƙ");
+
+                    if (!string.IsNullOrEmpty(FilterPhoneInitial.Text))
+                    {
+                        var arys = FilterPhoneInitial.Text.Split(',');
+                        var list = new List<string>();
+                        foreach (var ary in arys)
+                        {
+                            list.Add(phoneFormat + ary + "𢘚");
+                        }
+                        result =string.Join("⑪", list);
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                App.Debug(ex.Message, "Err!");
+            }
+            FilterPhoneInitialInfo.Text = result + "최" + CT.Current.PhoneInitial;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
