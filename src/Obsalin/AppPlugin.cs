@@ -3,7 +3,6 @@
  * form, and the host's start, stop and counter-reset calls are passed on to the work form.
  */
 using Microsoft.Web.WebView2.WinForms;
-using Microsoft.Web.WebView2.Core.DevToolsProtocolExtension;
 using Module;
 using Obsalin;
 using Obsalin.Shared;
