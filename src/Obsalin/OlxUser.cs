@@ -17,4 +17,8 @@ namespace Obsalin
         {
         }
     }
+
+    public class OlxUserData
+    {
+    }
 }
