@@ -35,7 +35,7 @@ public sealed class Site : IDisposable
 
 public class PluginTests : IClassFixture<Site>
 {
-    private static AppPlugin Plugin(string keyword, int target = 10)
+    private static AppPlugin Plugin(int target = 10)
     {
         var plugin = new AppPlugin(new Account { Code = "test", Id = "1" }, new Form());
         var cfg = plugin.FrmPlugin.Session.Cfg;
@@ -43,7 +43,7 @@ public class PluginTests : IClassFixture<Site>
         cfg.IntervalDetailMin = cfg.IntervalDetailMax = 0;
         cfg.FilterPhoneInitial = "";
         cfg.PhoneFormat = "+43";
-        plugin.FrmPlugin.Keyword.Text = keyword;
+        plugin.FrmPlugin.Keyword.Text = "auto";
         plugin.FrmPlugin.Target.Value = target;
         return plugin;
     }
@@ -53,7 +53,7 @@ public class PluginTests : IClassFixture<Site>
     [Fact]
     public async Task StartCollectsLeadsOfAllPagesInPhoneFormat()
     {
-        var plugin = Plugin("auto");
+        var plugin = Plugin();
         await plugin.Start();
         Assert.True(plugin.FrmPlugin.Session.IsProcessing);
         while (plugin.FrmPlugin.Session.IsProcessing) await Task.Delay(50);
@@ -68,7 +68,7 @@ public class PluginTests : IClassFixture<Site>
     [Fact]
     public void ResetCountZeroesCountsAndTheirDisplay()
     {
-        var plugin = Plugin("auto");
+        var plugin = Plugin();
         plugin.FrmPlugin.Session.JmlInsert = plugin.FrmPlugin.Session.JmlUpdate = plugin.FrmPlugin.Session.JmlIgnored = 3;
         plugin.ResetCount();
         Assert.Equal(0, plugin.FrmPlugin.Session.JmlInsert + plugin.FrmPlugin.Session.JmlUpdate + plugin.FrmPlugin.Session.JmlIgnored);
@@ -78,7 +78,7 @@ public class PluginTests : IClassFixture<Site>
     [Fact]
     public async Task StopClosesTheFormAndEndsTheRun()
     {
-        var plugin = Plugin("auto");
+        var plugin = Plugin();
         plugin.FrmPlugin.Session.Cfg.IntervalDetailMin = 1;
         var run = plugin.FrmPlugin.Start();
         plugin.Stop();
@@ -90,7 +90,7 @@ public class PluginTests : IClassFixture<Site>
     [Fact]
     public async Task FiltersCountAdsAsIgnored()
     {
-        var plugin = Plugin("auto");
+        var plugin = Plugin();
         var cfg = plugin.FrmPlugin.Session.Cfg;
         cfg.FilterUrls = "nothing,\r\nAudi-A4";
         cfg.FilterPhoneInitial = "7,6";
@@ -103,7 +103,7 @@ public class PluginTests : IClassFixture<Site>
     [Fact]
     public async Task TargetLimitStopsTheRunAndKnownAdsAreUpdated()
     {
-        var plugin = Plugin("auto", 2);
+        var plugin = Plugin(2);
         var session = plugin.FrmPlugin.Session;
         await plugin.FrmPlugin.Start();
         Assert.Equal(2, session.Results.Count);
@@ -119,7 +119,7 @@ public class PluginTests : IClassFixture<Site>
     [Fact]
     public async Task AnUnreachableSiteEndsTheRunWithALoggedError()
     {
-        var plugin = Plugin("auto");
+        var plugin = Plugin();
         var site = Environment.GetEnvironmentVariable("LOCANTO_URL");
         Environment.SetEnvironmentVariable("LOCANTO_URL", "http://127.0.0.1:1");
         try { await plugin.FrmPlugin.Start(); }
