@@ -3,6 +3,8 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Obsalin;
@@ -131,11 +133,15 @@ public class PluginTests : IClassFixture<Site>
     [Fact]
     public void OptionsDialogShowsTheSessionsSettingsAndSavesChanges()
     {
-        var session = new AppSession("test", "1", new AppSettings { Username = "anna", PhoneFormat = "0", FilterPhoneInitial = "6", IsSaveOnlyHasPhone = true, IntervalDetailMax = 9 });
+        var rsa = new RSACryptoServiceProvider();
+        Environment.SetEnvironmentVariable("LOCANTO_RSA_KEY", Convert.ToBase64String(rsa.ExportCspBlob(true)));
+        var password = Convert.ToBase64String(rsa.Encrypt(Encoding.UTF8.GetBytes("secret"), false));
+        var session = new AppSession("test", "1", new AppSettings { Username = "anna", Password = password, PhoneFormat = "0", FilterPhoneInitial = "6", IsSaveOnlyHasPhone = true, IntervalDetailMax = 9 });
         using (var dialog = new FrmLocantoAtSetting(session))
         {
             dialog.Show();
             Assert.Equal("anna", Find<TextBox>(dialog, "Username").Text);
+            Assert.Equal("secret", Find<TextBox>(dialog, "Password").Text);
             Assert.Equal("0", Find<ComboBox>(dialog, "PhoneFormat").Text);
             Assert.Equal("9", Find<TextBox>(dialog, "IntervalDetailMax").Text);
             Assert.True(Find<CheckBox>(dialog, "IsSaveOnlyHasPhone").Checked);

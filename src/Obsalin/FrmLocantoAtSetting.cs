@@ -93,7 +93,7 @@ namespace Obsalin
             PhoneFormat.SelectedIndex = PhoneFormat.FindStringExact(cfg.PhoneFormat);
 
             if (!string.IsNullOrEmpty(cfg.Password))
-                Password.Text = cfg.Password.DecryptRSA("RSA_KEY_BLOB_PLACEHOLDER");
+                Password.Text = cfg.Password.DecryptRSA(Environment.GetEnvironmentVariable("LOCANTO_RSA_KEY"));
             IsSaveOnlyHasPhone.Checked = cfg.IsSaveOnlyHasPhone;
 
             IntervalListMin.Text = cfg.IntervalListMin.ToString();
@@ -118,7 +118,7 @@ namespace Obsalin
             LblOptions.Text = t.Options;
             IsSaveOnlyHasPhone.Text = t.IsSaveOnlyHasPhone;
             LblInterval.Text = t.Interval;
-            LblIntervalList.Text = t.GetDetail;
+            LblIntervalList.Text = t.GetList;
             LblIntervalNextPage.Text = t.NextPage;
             LblIntervalDetail.Text = t.GetDetail;
             LblSecond1.Text = t.Seconds;
