@@ -47,7 +47,7 @@ namespace Obsalin
             FilterUrls = Put(new UITextBox { Multiline = true, Height = 150 }, nameof(FilterUrls), TabFilters, 10, 140, 420);
 
             PhoneFormat.SelectedIndexChanged += PhoneFormat_SelectedIndexChanged;
-            Load += FrmInstagramSetting_Load;
+            Load += FrmLocantoAtSetting_Load;
             BtnReset.Click += BtnReset_Click;
             IsSaveOnlyHasPhone.CheckedChanged += IsSaveOnlyHasPhone_CheckedChanged;
             FilterPhoneInitial.TextChanged += FilterPhoneInitial_TextChanged;
