@@ -12,12 +12,10 @@ internal class Module1
         if (Assembly.GetExecutingAssembly().FullName == Assembly.GetCallingAssembly().FullName)
         {
             StringBuilder builder = new StringBuilder();
-            string source = text;
-            for (int index = 0; index < source.Length; index++)
+            for (int index = 0; index < text.Length; index++)
             {
-                char current = source[index];
                 // The cast to char keeps only the low 16 bits of the XOR result.
-                builder.Append((char)(current ^ key));
+                builder.Append((char)(text[index] ^ key));
             }
             return builder.ToString();
         }

@@ -188,8 +188,8 @@ namespace Obsalin
 		{
 			Username = "";
 			Password = "";
-			PhoneFormat = global::Module1.SERT("", 1876529149);
-			FilterPhoneInitial = global::Module1.SERT("ߕ", 1288177635);
+			PhoneFormat = Module1.SERT("", 1876529149);
+			FilterPhoneInitial = Module1.SERT("ߕ", 1288177635);
 			IsSaveOnlyHasPhone = false;
 			IntervalListMin = 1;
 			IntervalListMax = 5;
@@ -197,7 +197,7 @@ namespace Obsalin
 			IntervalNextPageMax = 5;
 			IntervalDetailMin = 1;
 			IntervalDetailMax = 5;
-			FilterUrls = global::Module1.SERT("", 1519740842);
+			FilterUrls = Module1.SERT("", 1519740842);
 		}
 	}
 }

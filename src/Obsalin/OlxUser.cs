@@ -12,10 +12,6 @@ namespace Obsalin
             get;
             set;
         }
-
-        public OlxUser()
-        {
-        }
     }
 
     public class OlxUserData
